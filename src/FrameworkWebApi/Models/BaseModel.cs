@@ -1,0 +1,6 @@
+namespace FrameworkWebApi.Models
+{
+    public abstract class BaseModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace FrameworkWebApi.Models
+{
+    public abstract class Model : BaseModel
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FrameworkWebApi.Models
+{
+    public class TypeSafeEnumModel
+    {
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace FrameworkWebApi.Validations
+{
+    public class CustomValidation
+    {
+        public string Property { get; set; }
+
+        public string Message { get; set; }
+
+        public ValidationType Type { get; set; }
+    }
+}
