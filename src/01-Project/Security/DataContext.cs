@@ -9,7 +9,7 @@ namespace FrameworkWebApi.Security
         public string ClientId { get; set; }
         public string UserName { get; set; }
         public string DisplayName { get; set; }
-        public object Claims { get; set; }
+        public dynamic Claims { get; set; }
     }
     public class ReferenceContext
     {

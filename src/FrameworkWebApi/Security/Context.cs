@@ -2,7 +2,7 @@ using System.Runtime.Remoting.Messaging;
 
 namespace FrameworkWebApi.Security
 {
-    public class Context
+    public class Context : System.MarshalByRefObject
     {
         public Context()
         {

@@ -4,6 +4,7 @@ using FluentNHibernate.Cfg;
 using FluentNHibernate.Cfg.Db;
 using NHibernate;
 using NHibernate.Cfg;
+using Configuration = NHibernate.Cfg.Configuration;
 
 namespace FrameworkWebApi.DataAccess.NH
 {

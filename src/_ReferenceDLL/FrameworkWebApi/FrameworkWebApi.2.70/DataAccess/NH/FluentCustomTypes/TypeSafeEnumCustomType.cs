@@ -1,9 +1,11 @@
 using System;
 using System.Data;
+using System.Data.Common;
 
 using FrameworkWebApi.Utilities.TypesSafe;
 
 using NHibernate;
+using NHibernate.Engine;
 using NHibernate.SqlTypes;
 using NHibernate.Type;
 using NHibernate.UserTypes;
@@ -17,9 +19,9 @@ namespace FrameworkWebApi.DataAccess.NH.FluentCustomTypes
     {
         #region IUserType Members
 
-        public object NullSafeGet(IDataReader rs, string[] names, object owner)
+        public object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
         {
-            Object val = NHibernateUtil.String.NullSafeGet(rs, names[0]);
+            Object val = NHibernateUtil.String.NullSafeGet(rs, names[0], session);
 
             if (val == null)
             {
@@ -32,7 +34,7 @@ namespace FrameworkWebApi.DataAccess.NH.FluentCustomTypes
             return t;
         }
 
-        public void NullSafeSet(IDbCommand cmd, object value, int index)
+        public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             if (value == null)
             {
@@ -40,8 +42,7 @@ namespace FrameworkWebApi.DataAccess.NH.FluentCustomTypes
             }
             else
             {
-                T row = TypeSafeEnumGeneric<T>.GetItem((string)value);
-                ((IDataParameter)cmd.Parameters[index]).Value = row.Id;
+                ((IDataParameter)cmd.Parameters[index]).Value = ((T)value).Id;
             }
         }
 

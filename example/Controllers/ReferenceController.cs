@@ -1,0 +1,9 @@
+using Exemplo.Entities;
+using FrameworkWebApi.Models;
+
+namespace Exemplo.Controllers
+{
+    public class ReferenceController : FrameworkWebApi.Controllers.ReferenceController<Referencia, ReferenceModel>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using FrameworkWebApi.Entities;
+
+namespace Exemplo.Entities
+{
+    public class Referencia : Reference
+    {
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Exemplo.Global" Language="C#" %>

@@ -1,0 +1,14 @@
+using AutoMapper;
+using Exemplo.Entities;
+using Exemplo.Models;
+
+namespace Exemplo.Mappers
+{
+    public class EntityToModelMappings : Profile
+    {
+        public EntityToModelMappings()
+        {
+            CreateMap<Cliente, ClienteModel>();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace FrameworkWebApi.Validations
+{
+    public enum ValidationType
+    {
+        FIELD,
+        GLOBAL
+    }
+}
