@@ -61,7 +61,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void NonQueryAndScalar_RunWithTypeSafeParameters()
         {
-            var id = SiteTests.Post(SiteTests._jose);
+            var id = SiteTests.Post(SiteTests.Jose);
 
             Assert.Equal(1, InsertPedido(id));
             Assert.Equal(1L, Scalar.Build.CommandText("SELECT COUNT(*) FROM pedido WHERE cliente_id = @clienteId")
@@ -71,7 +71,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void DataReader_HandsTheReaderToItsTransformer()
         {
-            var id = SiteTests.Post(SiteTests._jose);
+            var id = SiteTests.Post(SiteTests.Jose);
 
             List<string> nomes = DataReader<List<string>>.Build
                 .CommandText("SELECT nome FROM cliente WHERE id = @clienteId")
@@ -86,13 +86,13 @@ namespace FrameworkWebApi.Tests
                     return lista;
                 });
 
-            Assert.Equal(new[] { SiteTests._jose.Nome }, nomes);
+            Assert.Equal(new[] { SiteTests.Jose.Nome }, nomes);
         }
 
         [Fact]
         public void FillDataTableAndDataSet_NameEachTableFromItsTableNameColumn()
         {
-            var id = SiteTests.Post(SiteTests._jose);
+            var id = SiteTests.Post(SiteTests.Jose);
             InsertPedido(id);
             InsertPedido(id);
 
@@ -102,7 +102,7 @@ namespace FrameworkWebApi.Tests
                 .CommandText("SELECT 'clientes' AS TABLENAME, nome FROM cliente WHERE id = @clienteId; SELECT 'pedidos' AS TABLENAME, descricao FROM pedido WHERE cliente_id = @clienteId")
                 .DbParameters(new[] { Parametro.CLIENTE_ID.GetDbParameter(id) });
 
-            Assert.Equal(SiteTests._jose.Nome, table.Rows.Cast<DataRow>().Single()["nome"]);
+            Assert.Equal(SiteTests.Jose.Nome, table.Rows.Cast<DataRow>().Single()["nome"]);
             Assert.Equal(new[] { "CLIENTES", "PEDIDOS" }, dataSet.Tables.Cast<DataTable>().Select(t => t.TableName));
             Assert.Equal(2, dataSet.GetDataTable("PEDIDOS").Rows.Count);
         }
@@ -122,7 +122,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void HasManyToManyConverter_PutsTheExistingEntitiesIntoTheCollection()
         {
-            var ids = new[] { SiteTests.Post(SiteTests._jose), SiteTests.Post(SiteTests._jose) };
+            var ids = new[] { SiteTests.Post(SiteTests.Jose), SiteTests.Post(SiteTests.Jose) };
             var mantido = new Cliente { Id = ids[0] };
             var destination = new List<Cliente> { new Cliente { Id = -1 }, mantido };
 
@@ -131,7 +131,7 @@ namespace FrameworkWebApi.Tests
 
             Assert.Equal(ids, result.Select(c => c.Id));
             Assert.Same(mantido, result[0]);
-            Assert.Equal(SiteTests._jose.Nome, result[1].Nome);
+            Assert.Equal(SiteTests.Jose.Nome, result[1].Nome);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace FrameworkWebApi.Tests
 
     public class SiteTests
     {
-        internal static readonly ClienteModel _jose = new ClienteModel { Nome = "José da Silva", Email = "jose@exemplo.com.br", Cpf = "529.982.247-25" };
+        internal static readonly ClienteModel Jose = new ClienteModel { Nome = "José da Silva", Email = "jose@exemplo.com.br", Cpf = "529.982.247-25" };
 
         internal static int Post(ClienteModel model)
         {
@@ -47,18 +47,18 @@ namespace FrameworkWebApi.Tests
         public void Cliente_CrudRoundTrip_FillsTheAuditColumns()
         {
             var antes = DateTime.Now.AddSeconds(-1);
-            var id = Post(_jose);
+            var id = Post(Jose);
 
             var criado = new EntityRepositoryBase<Cliente>().Get(id);
             Assert.Equal("maria", criado.UsuarioDaUltimaAlteracao);
             Assert.InRange(criado.DataDeCriacao, antes, DateTime.Now);
             Assert.Contains(TestSite.Send(HttpMethod.Get, "cliente").Content.ReadAsAsync<List<ClienteModel>>().Result, c => c.Id == id);
 
-            var put = TestSite.Send(HttpMethod.Put, "cliente", new ClienteModel { Id = id, Nome = "José Souza", Email = _jose.Email, Cpf = _jose.Cpf });
+            var put = TestSite.Send(HttpMethod.Put, "cliente", new ClienteModel { Id = id, Nome = "José Souza", Email = Jose.Email, Cpf = Jose.Cpf });
             Assert.Equal(HttpStatusCode.NoContent, put.StatusCode);
             var alterado = TestSite.Send(HttpMethod.Get, "cliente/" + id).Content.ReadAsAsync<ClienteModel>().Result;
             Assert.Equal("José Souza", alterado.Nome);
-            Assert.Equal(_jose.Email, alterado.Email);
+            Assert.Equal(Jose.Email, alterado.Email);
             Assert.True(new EntityRepositoryBase<Cliente>().Get(id).DataDaUltimaAlteracao >= criado.DataDeCriacao);
 
             Assert.Equal(HttpStatusCode.NoContent, TestSite.Send(HttpMethod.Delete, "cliente/" + id).StatusCode);
@@ -68,7 +68,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void Post_InvalidCliente_Answers400WithTheValidations()
         {
-            var validations = Validations(TestSite.Send(HttpMethod.Post, "cliente", new ClienteModel { Nome = "", Email = "jose@", Cpf = _jose.Cpf }));
+            var validations = Validations(TestSite.Send(HttpMethod.Post, "cliente", new ClienteModel { Nome = "", Email = "jose@", Cpf = Jose.Cpf }));
 
             Assert.Equal(new[] { "nome:Campo obrigatório.", "email:Email inválido." }, validations.Select(v => v.Property + ":" + v.Message));
         }
@@ -76,7 +76,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void PutAndDelete_UnknownId_Answer400()
         {
-            var put = Validations(TestSite.Send(HttpMethod.Put, "cliente", new ClienteModel { Id = 999999, Nome = "X", Email = _jose.Email, Cpf = _jose.Cpf }));
+            var put = Validations(TestSite.Send(HttpMethod.Put, "cliente", new ClienteModel { Id = 999999, Nome = "X", Email = Jose.Email, Cpf = Jose.Cpf }));
             var delete = Validations(TestSite.Send(HttpMethod.Delete, "cliente/999999"));
 
             foreach (var validation in put.Concat(delete))
@@ -89,7 +89,7 @@ namespace FrameworkWebApi.Tests
         [Fact]
         public void Delete_ReferencedCliente_Answers400()
         {
-            var id = Post(_jose);
+            var id = Post(Jose);
             AdoTests.InsertPedido(id);
 
             var validation = Validations(TestSite.Send(HttpMethod.Delete, "cliente/" + id)).Single();
