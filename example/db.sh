@@ -12,6 +12,5 @@ if ! mysqladmin ping >/dev/null 2>&1; then
 fi
 
 mysql -e "DROP DATABASE IF EXISTS $database; CREATE DATABASE $database CHARACTER SET utf8mb4;
-    CREATE USER IF NOT EXISTS 'exemplo'@'%' IDENTIFIED BY 'exemplo'; CREATE USER IF NOT EXISTS 'exemplo'@'localhost' IDENTIFIED BY 'exemplo';
-    GRANT ALL ON $database.* TO 'exemplo'@'%'; GRANT ALL ON $database.* TO 'exemplo'@'localhost';"
+    CREATE USER IF NOT EXISTS 'exemplo'@'%' IDENTIFIED BY 'exemplo'; GRANT ALL ON $database.* TO 'exemplo'@'%';"
 mysql "$database" < "$here/schema.sql"
