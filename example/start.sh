@@ -16,5 +16,6 @@ pkill -f fastcgi-mono-server4 || true
 (setsid fastcgi-mono-server4 /applications=/:"$here"/ /socket=tcp:127.0.0.1:9000 > /tmp/exemplo-fastcgi.log 2>&1 &)
 sed "s|SITE_DIR|$here|" "$here/nginx.conf" > /etc/nginx/conf.d/exemplo.conf
 nginx -s reload 2>/dev/null || nginx
+for i in $(seq 30); do (echo > /dev/tcp/127.0.0.1/9000) 2>/dev/null && break; sleep 1; done
 
 echo "The example site answers at http://127.0.0.1:8080/api/ (log: /tmp/exemplo-fastcgi.log). Stop it with: bash $here/stop.sh"

@@ -26,7 +26,10 @@ namespace FrameworkWebApi.Tests
 
         public void Dispose()
         {
-            _server.Kill();
+            if (!_server.HasExited)
+            {
+                _server.Kill();
+            }
         }
 
         private JObject Received(string route)
@@ -54,6 +57,21 @@ namespace FrameworkWebApi.Tests
             Assert.Equal("Analista", (string)Received("PUT /api/activedirectory/EditUser")["Description"]);
             Assert.Equal("maria.silva@exemplo.com.br", ActiveDirectoryProxy.EditUserInfo(account));
             Received("PUT /api/activedirectory/EditUserInfo");
+        }
+
+        [Fact]
+        public void ActiveDirectory_ServerUnreachable_Answers500WithTheError()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+            var account = new ActiveDirectoryDataAccountModel { Name = "Maria Silva", SamAccountName = "maria.silva", MailSufix = "@exemplo.com.br", Password = "Senha@123" };
+
+            foreach (var call in new Func<ActiveDirectoryDataAccountModel, string>[] { ActiveDirectoryProxy.CreateUser, ActiveDirectoryProxy.EditUser, ActiveDirectoryProxy.EditUserInfo })
+            {
+                var exception = Assert.Throws<HttpResponseException>(() => call(account));
+                Assert.Equal(HttpStatusCode.InternalServerError, exception.Response.StatusCode);
+                Assert.Contains("Mensagem", exception.Response.Content.ReadAsStringAsync().Result);
+            }
         }
 
         [Fact]

@@ -70,6 +70,17 @@ namespace FrameworkWebApi.Tests
         }
 
         [Fact]
+        public void Rules_NullValuesAndDocumentsWithLetters()
+        {
+            var empresa = new Empresa { Nome = "Acme", Cpf = "52A.982.247-25", Fundacao = "31/12/1999" };
+            Assert.Equal(new[] { "email: Email inválido.", "site: URL inválida.", "cpf: CPF inválido.", "cnpj: CNPJ inválido." }, Falhas(empresa));
+
+            empresa = Valida();
+            empresa.Cnpj = "11.2B2.333/0001-81";
+            Assert.Equal(new[] { "cnpj: CNPJ inválido." }, Falhas(empresa));
+        }
+
+        [Fact]
         public void ValidateDelete_SkipsTheCommonRulesUnlessAsked()
         {
             var invalida = new Empresa { Nome = "", Email = "x", Site = "x", Cpf = "1", Cnpj = "1" };

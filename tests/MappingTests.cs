@@ -30,6 +30,8 @@ namespace FrameworkWebApi.Tests
 
             Mapper.Map(new FileModel { Nome = "", Extensao = "pdf", Conteudo = string.Empty }, file);
             Assert.Equal(new byte[] { 1, 2 }, file.Conteudo);
+            Mapper.Map(new FileModel { Nome = "", Extensao = "pdf", Conteudo = null }, file);
+            Assert.Equal(new byte[] { 1, 2 }, file.Conteudo);
             Assert.Equal("relatório2026", file.Nome);
 
             var model = Mapper.Map<FileModel>(file);

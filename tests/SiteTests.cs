@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Web.Http;
 using Exemplo.Entities;
 using Exemplo.Models;
@@ -10,6 +11,7 @@ using FrameworkWebApi.Controllers;
 using FrameworkWebApi.DataAccess.NH;
 using FrameworkWebApi.Models;
 using FrameworkWebApi.Security;
+using FrameworkWebApi.Utilities;
 using FrameworkWebApi.Validations;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -128,6 +130,12 @@ namespace FrameworkWebApi.Tests
 
             var sameNames = TestSite.Client.SendAsync(TestSite.Request(HttpMethod.Get, "contexto", givenName: "Silva")).Result;
             Assert.Equal("Silva", (string)sameNames.Content.ReadAsAsync<JObject>().Result["DisplayName"]);
+
+            var application = new HttpRequestMessage(HttpMethod.Get, "contexto");
+            application.Headers.Authorization = new AuthenticationHeaderValue("Bearer", "{\"nameid\":\"app-exemplo\",\"aud\":\"app-exemplo\",\"role\":[\"admin\"]}".Base64Encode());
+            var semNomes = TestSite.Client.SendAsync(application).Result;
+            Assert.Equal(HttpStatusCode.OK, semNomes.StatusCode);
+            Assert.Null((string)semNomes.Content.ReadAsAsync<JObject>().Result["DisplayName"]);
         }
     }
 }

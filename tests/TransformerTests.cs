@@ -68,12 +68,13 @@ namespace FrameworkWebApi.Tests
         {
             var pedidos = Transformer.Transform<PedidoModel>(Pedidos(
                 new object[] { 1, 1, 2.5m, "Caneta" },
-                new object[] { 2, 0, DBNull.Value, "Lápis" },
+                new object[] { 2, DBNull.Value, DBNull.Value, "Lápis" },
                 new object[] { 1, 1, 2.5m, "Caderno" }));
 
             Assert.Equal(new[] { 1, 2 }, pedidos.Select(p => p.Id));
             Assert.Equal(Status.INACTIVE, pedidos[0].Status);
             Assert.Equal(2.5m, pedidos[0].Desconto);
+            Assert.Equal(Status.ACTIVE, pedidos[1].Status);
             Assert.Null(pedidos[1].Desconto);
             Assert.Equal(new[] { "Caneta", "Caderno" }, pedidos[0].Itens.Select(i => i.Nome));
             Assert.Empty(Transformer.Transform<PedidoModel>(null));

@@ -68,6 +68,9 @@ namespace FrameworkWebApi.Tests
             Assert.Equal(new[] { "nameid", "roles", "givenname", "aud" }, claims.Keys);
             Assert.Equal(new[] { "admin", "vendas" }, (List<string>)claims["roles"]);
             Assert.Equal("maria", claims["nameid"]);
+
+            var split = (IDictionary<string, object>)new[] { new Claim(ClaimTypes.Role, "admin"), nameId, new Claim(ClaimTypes.Role, "vendas") }.ToDynamicObject();
+            Assert.Equal(new[] { "admin", "vendas" }, (List<string>)split["roles"]);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace FrameworkWebApi.Mappers
                 config.CreateMap<FileModel, File>()
                 .ForMember(d => d.Conteudo, opt =>
                 {
-                    opt.Condition(s => s.Conteudo != string.Empty);
+                    opt.Condition(s => !string.IsNullOrEmpty(s.Conteudo));
 
                     opt.MapFrom(s => Convert.FromBase64String(s.Conteudo));
                 })

@@ -35,6 +35,8 @@ namespace FrameworkWebApi.Utilities
                     {
                         erro += item.Message + "\r\n";
                     }
+
+                    UtilitiesMethods.TriggerHttpResponseException(HttpStatusCode.InternalServerError, erro);
                 }
 
                 return response.Content.ReadAsAsync<string>().Result;
@@ -65,6 +67,8 @@ namespace FrameworkWebApi.Utilities
                     {
                         erro += item.Message + "\r\n";
                     }
+
+                    UtilitiesMethods.TriggerHttpResponseException(HttpStatusCode.InternalServerError, erro);
                 }
 
                 return response.Content.ReadAsAsync<string>().Result;
@@ -95,6 +99,8 @@ namespace FrameworkWebApi.Utilities
                     {
                         erro += item.Message + "\r\n";
                     }
+
+                    UtilitiesMethods.TriggerHttpResponseException(HttpStatusCode.InternalServerError, erro);
                 }
 
                 return response.Content.ReadAsAsync<string>().Result;

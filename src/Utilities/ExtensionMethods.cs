@@ -156,8 +156,7 @@ namespace FrameworkWebApi.Utilities
                 {
                     if (roles.Count > 0)
                     {
-                        expando.Add("roles", roles.ToList());
-                        roles.Clear();
+                        expando["roles"] = roles.ToList();
                     }
 
                     expando.Add(key, claim.Value);
@@ -166,7 +165,7 @@ namespace FrameworkWebApi.Utilities
 
             if (roles.Count > 0)
             {
-                expando.Add("roles", roles.ToList());
+                expando["roles"] = roles.ToList();
             }
 
             return expando;

@@ -152,7 +152,7 @@ namespace FrameworkWebApi.Entities
         protected bool EmailIsValid(string propertyName, string email, string message, ValidationType validationType = ValidationType.FIELD)
         {
             var pattern = "^(([^<>()\\[\\]\\\\.,;:\\s@']+(\\.[^<>()\\[\\]\\\\.,;:\\s@']+)*)|('.+'))@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}])|(([a-zA-Z\\-0-9]+\\.)+[a-zA-Z]{2,}))$";
-            var result = Regex.IsMatch(email, pattern, RegexOptions.IgnoreCase);
+            var result = Regex.IsMatch(email ?? string.Empty, pattern, RegexOptions.IgnoreCase);
 
             if (!result)
             {
@@ -183,7 +183,7 @@ namespace FrameworkWebApi.Entities
         protected bool UrlIsValid(string propertyName, string url, string message, ValidationType validationType = ValidationType.FIELD)
         {
             var pattern = "https?:\\/\\/(www\\.)?[-a-zA-Z0-9@:%._\\+~#=]{2,256}\\.[a-z]{2,6}\\b([-a-zA-Z0-9@:%_\\+.~#?&//=]*)";
-            var result = Regex.IsMatch(url, pattern, RegexOptions.IgnoreCase);
+            var result = Regex.IsMatch(url ?? string.Empty, pattern, RegexOptions.IgnoreCase);
 
             if (!result)
             {
@@ -230,7 +230,7 @@ namespace FrameworkWebApi.Entities
                 cpf = cpf.Trim();
                 cpf = RetirarMascara(cpf);
 
-                if (cpf.Length != 11)
+                if (cpf.Length != 11 || !Regex.IsMatch(cpf, "^[0-9]+$"))
                 {
                     AddValidation(propertyName, message, validationType);
 
@@ -319,10 +319,10 @@ namespace FrameworkWebApi.Entities
             int[] multiplicador1 = new int[12] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
             int[] multiplicador2 = new int[13] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
 
-            cnpj = cnpj.Trim();
+            cnpj = (cnpj ?? string.Empty).Trim();
             cnpj = cnpj.Replace(".", string.Empty).Replace("-", string.Empty).Replace("/", string.Empty);
 
-            if (cnpj.Length != 14)
+            if (cnpj.Length != 14 || !Regex.IsMatch(cnpj, "^[0-9]+$"))
             {
                 AddValidation(propertyName, message, validationType);
 

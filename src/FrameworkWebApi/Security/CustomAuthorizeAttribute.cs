@@ -43,13 +43,13 @@ namespace FrameworkWebApi.Security
 
         private string GetDisplayName(ClaimsPrincipal principal)
         {
-            if (principal.FindFirst(ClaimTypes.GivenName).Value != principal.FindFirst(ClaimTypes.Surname).Value)
+            if (principal.FindFirst(ClaimTypes.GivenName)?.Value != principal.FindFirst(ClaimTypes.Surname)?.Value)
             {
-                return principal.FindFirst(ClaimTypes.GivenName).Value + " " + principal.FindFirst(ClaimTypes.Surname).Value;
+                return principal.FindFirst(ClaimTypes.GivenName)?.Value + " " + principal.FindFirst(ClaimTypes.Surname)?.Value;
             }
             else
             {
-                return principal.FindFirst(ClaimTypes.GivenName).Value;
+                return principal.FindFirst(ClaimTypes.GivenName)?.Value;
             }
         }
     }

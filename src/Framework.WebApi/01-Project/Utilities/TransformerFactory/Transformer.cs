@@ -121,7 +121,7 @@ namespace FrameworkWebApi.Utilities.TransformerFactory
         {
             try
             {
-                property.SetValue(transferObject, property.PropertyType.IsEnum ? Enum.ToObject(property.PropertyType, value) : value,
+                property.SetValue(transferObject, property.PropertyType.IsEnum && value != null ? Enum.ToObject(property.PropertyType, value) : value,
                     null);
             }
             catch (Exception ex)

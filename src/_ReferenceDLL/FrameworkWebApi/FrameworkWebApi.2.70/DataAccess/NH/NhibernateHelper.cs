@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Configuration;
 using System.Reflection;
 using FluentNHibernate.Cfg;
@@ -10,7 +11,7 @@ namespace FrameworkWebApi.DataAccess.NH
 {
     internal static class NHibernateHelper
     {
-        static private ISessionFactory _sessionFactory;
+        static private readonly ConcurrentDictionary<Assembly, ISessionFactory> _sessionFactories = new ConcurrentDictionary<Assembly, ISessionFactory>();
         static private Assembly _assembly;
 
         private static readonly string _connectionTimeout = ConfigurationManager.AppSettings["CONNECTION_TIMEOUT"];
@@ -36,12 +37,13 @@ namespace FrameworkWebApi.DataAccess.NH
 
         static private ISessionFactory GetSessionFactory()
         {
-            if (_sessionFactory == null)
+            ISessionFactory sessionFactory;
+            if (!_sessionFactories.TryGetValue(_assembly, out sessionFactory))
             {
                 FluentConfiguration configuration = GetFluentConfiguration();
-                _sessionFactory = configuration.BuildSessionFactory();
+                sessionFactory = _sessionFactories.GetOrAdd(_assembly, configuration.BuildSessionFactory());
             }
-            return _sessionFactory;
+            return sessionFactory;
         }
 
         static private FluentConfiguration GetFluentConfiguration()
