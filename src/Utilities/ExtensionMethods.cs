@@ -156,7 +156,7 @@ namespace FrameworkWebApi.Utilities
                 {
                     if (roles.Count > 0)
                     {
-                        expando["roles"] = roles.ToList();
+                        expando["roles"] = roles;
                     }
 
                     expando.Add(key, claim.Value);
@@ -165,7 +165,7 @@ namespace FrameworkWebApi.Utilities
 
             if (roles.Count > 0)
             {
-                expando["roles"] = roles.ToList();
+                expando["roles"] = roles;
             }
 
             return expando;
