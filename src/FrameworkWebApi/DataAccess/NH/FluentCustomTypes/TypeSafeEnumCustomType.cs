@@ -38,11 +38,11 @@ namespace FrameworkWebApi.DataAccess.NH.FluentCustomTypes
         {
             if (value == null)
             {
-                ((IDataParameter)cmd.Parameters[index]).Value = DBNull.Value;
+                cmd.Parameters[index].Value = DBNull.Value;
             }
             else
             {
-                ((IDataParameter)cmd.Parameters[index]).Value = ((T)value).Id;
+                cmd.Parameters[index].Value = ((T)value).Id;
             }
         }
 
