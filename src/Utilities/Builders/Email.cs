@@ -78,8 +78,8 @@ namespace FrameworkWebApi.Utilities.Builders
 
         public void Send()
         {
-            const string smtpMailGo = "mail.example";
-            using (var smtpClient = new SmtpClient(smtpMailGo))
+            const string smtpHost = "mail.example";
+            using (var smtpClient = new SmtpClient(smtpHost))
             using (var mailMessage = new MailMessage())
             {
                 if (!String.IsNullOrEmpty(_to)) { mailMessage.To.Add(_to); }
