@@ -37,13 +37,7 @@ namespace FrameworkWebApi.DataAccess.NH
 
         static private ISessionFactory GetSessionFactory()
         {
-            ISessionFactory sessionFactory;
-            if (!_sessionFactories.TryGetValue(_assembly, out sessionFactory))
-            {
-                FluentConfiguration configuration = GetFluentConfiguration();
-                sessionFactory = _sessionFactories.GetOrAdd(_assembly, configuration.BuildSessionFactory());
-            }
-            return sessionFactory;
+            return _sessionFactories.GetOrAdd(_assembly, assembly => GetFluentConfiguration().BuildSessionFactory());
         }
 
         static private FluentConfiguration GetFluentConfiguration()
